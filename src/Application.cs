@@ -25,6 +25,7 @@ namespace gartavo.ui
         /// <summary>
         /// Входная точка.
         /// </summary>
+        [STAThread]
         public static void Main(string[] args)
         {
             SingletonGlobals.AppClientType = AutoplayCoordinator.ClientType.UiVersion;

@@ -408,5 +408,15 @@ namespace gartavo.ui
 
             return result;
         }
+
+        /// <summary>
+        /// Даёт диспетчеру отрисовать ожидающие изменения.
+        /// </summary>
+        internal static void DoEvents()
+        {
+            // An empty call at Background priority returns only after the dispatcher has run
+            // everything of higher priority, layout and rendering included.
+            System.Windows.Threading.Dispatcher.CurrentDispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Background, new Action(() => { }));
+        }
     }
 }

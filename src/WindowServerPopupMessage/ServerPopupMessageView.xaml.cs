@@ -140,7 +140,7 @@ namespace gartavo.ui.WindowServerPopupMessage
                                              string.Format(Resources.MainWindow_LinkRequestNavigate_UnableToOpenWebpage, MessageLinkNavigateUri),
                                              System.Windows.MessageBoxImage.Warning,
                                              "Gartavo",
-                                             LogHelper.LogMessageType.Warning,
+                                             LogHelper.LogMessageType.Warn,
                                              false);
             }
         }

@@ -121,7 +121,7 @@ namespace gartavo.ui.WindowStepsAndResults
             // list is refilled and scrolled, so loading fetches no steps, results or screenshot;
             // those start with the next selection change.
             _viewModel.IsListUpdateInProgress = true;
-            _viewModel.BrowserTasksListRefresh(fromAutoUpdateList: false);
+            _viewModel.BrowserTasksListRefresh(restoreSelectedRow: false);
             if (lvBrowserTasks.Items.Count > 0)
             {
                 // Picks the task with the latest AppointedAt. Tasks without AppointedAt are
