@@ -23,10 +23,17 @@ namespace gartavo.core
         /// </summary>
         public static string CurrentUserLogin { get; set; }
 
+        private static string _mainWebserverAddress;
+
         /// <summary>
-        /// Адрес SOAP-сервиса основного веб-сервера; по умолчанию из настроек.
+        /// Адрес SOAP-сервиса основного веб-сервера; по умолчанию из настроек. It is read on first
+        /// use, after Main has carried the settings over from a previous version.
         /// </summary>
-        public static string MainWebserverAddress { get; set; } = Settings.Default.MainWebserverAddress;
+        public static string MainWebserverAddress
+        {
+            get => _mainWebserverAddress ?? (_mainWebserverAddress = Settings.Default.MainWebserverAddress);
+            set => _mainWebserverAddress = value;
+        }
 
         /// <summary>
         /// Id этой установки клиента. It is made on first use and kept in the settings, which the

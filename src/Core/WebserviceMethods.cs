@@ -38,6 +38,15 @@ namespace gartavo.core
             }
         }
 
+        private static void Call(Action<Service, string> call)
+        {
+            Call((svc, clientData) =>
+            {
+                call(svc, clientData);
+                return true;
+            });
+        }
+
         public static ClientInfoData ClientInfoGet()
         {
             return Call((svc, clientData) => svc.ClientInfoGet(clientData));
@@ -50,11 +59,7 @@ namespace gartavo.core
 
         public static void LogMessageSend(LogHelper.LogMessageType logMessageType, string messageText)
         {
-            Call((svc, clientData) =>
-            {
-                svc.LogMessageSend(clientData, logMessageType.ToString(), messageText);
-                return true;
-            });
+            Call((svc, clientData) => svc.LogMessageSend(clientData, logMessageType.ToString(), messageText));
         }
 
         public static List<VideoModel> KeywordsGet()
@@ -82,11 +87,7 @@ namespace gartavo.core
                 IsForAccount = i.IsForAccount
             }).ToArray();
 
-            Call((svc, clientData) =>
-            {
-                svc.KeywordsSave(clientData, keywords);
-                return true;
-            });
+            Call((svc, clientData) => svc.KeywordsSave(clientData, keywords));
         }
 
         public static List<DataWithTooltipComment> CommentsGet(Guid keywordId)
@@ -117,11 +118,7 @@ namespace gartavo.core
                 Priority = i.Priority
             }).ToArray();
 
-            Call((svc, clientData) =>
-            {
-                svc.CommentsSave(clientData, keywordId, commentsData);
-                return true;
-            });
+            Call((svc, clientData) => svc.CommentsSave(clientData, keywordId, commentsData));
         }
 
         public static int[][] KeywordSearchPositionsGet(Guid keywordId)

@@ -53,7 +53,8 @@ namespace gartavo.ui.WindowVideoEditor
             _videosToEdit = videosToEdit;
 
             SaveCommand = new RelayCommand(DoSave);
-            CancelCommand = new RelayCommand(() => Closed());
+            // Close goes through the view's Closing handler, which asks CancelChanges.
+            CancelCommand = new RelayCommand(() => WindowInstance.Close());
         }
 
         /// <summary>
