@@ -27,7 +27,6 @@ namespace gartavo.ui
 
             this.InitializeComponent();
             txtCommentText.Text = comment.CommentText;
-            txtCommentText.Focus();
 
             OtherProjectsHelper.AttachUserActivityEvents(this);
         }
