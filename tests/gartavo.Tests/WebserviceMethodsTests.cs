@@ -25,8 +25,10 @@ namespace gartavo.Tests
 
         public WebserviceMethodsTests()
         {
-            _server = new StandInServer(FreePortGet(), StandInService.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StandInData.xml")));
+            int port = FreePortGet();
+            _server = new StandInServer(port, StandInService.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StandInData.xml")));
             _server.Start();
+            SingletonGlobals.MainWebserverAddress = string.Format("http://localhost:{0}/Service.asmx", port);
         }
 
         public void Dispose()
@@ -40,7 +42,6 @@ namespace gartavo.Tests
             listener.Start();
             int port = ((IPEndPoint)listener.LocalEndpoint).Port;
             listener.Stop();
-            SingletonGlobals.MainWebserverAddress = string.Format("http://localhost:{0}/Service.asmx", port);
 
             return port;
         }
