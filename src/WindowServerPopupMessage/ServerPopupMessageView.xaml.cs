@@ -128,9 +128,11 @@ namespace gartavo.ui.WindowServerPopupMessage
                 // When the file name is a URL and UseShellExecute keeps its .NET Framework default
                 // of true, Process.Start hands the address to the shell, which opens it in the
                 // default browser.
-                var process = new System.Diagnostics.Process();
-                process.StartInfo = new System.Diagnostics.ProcessStartInfo(MessageLinkNavigateUri);
-                process.Start();
+                using (var process = new System.Diagnostics.Process())
+                {
+                    process.StartInfo = new System.Diagnostics.ProcessStartInfo(MessageLinkNavigateUri);
+                    process.Start();
+                }
             }
             catch (System.ComponentModel.Win32Exception)
             {

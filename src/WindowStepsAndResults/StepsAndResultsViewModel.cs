@@ -209,9 +209,9 @@ namespace gartavo.ui.WindowStepsAndResults
                 string clientData = new ClientRequestData().ClientDataEncryptedCreate();
 
                 gartavo.core.GartavoWebService.BrowserTaskData[] wsBrowserTasks = null;
-                // Network, SOAP, invalid-operation and I/O failures are swallowed and leave
-                // wsBrowserTasks null, so the task list comes out empty instead of raising an
-                // error. Other exceptions propagate to the caller.
+                // Network, SOAP, invalid-operation and I/O failures are logged and shown to the
+                // user, and leave wsBrowserTasks null, so the task list comes out empty. Other
+                // exceptions propagate to the caller.
                 try
                 {
                     wsBrowserTasks = svc.BrowserTasksByKeywordIdGet(clientData, Model.VideoRecordId);
@@ -222,6 +222,7 @@ namespace gartavo.ui.WindowStepsAndResults
                 || ex is InvalidOperationException
                 || ex is IOException)
                 {
+                    CommonLogic.DialogShowOkSafe(WindowInstance, "Не удалось получить список браузерных заданий: " + ex.Message, MessageBoxImage.Warning, "Gartavo", LogHelper.LogMessageType.Warn, false);
                 }
 
                 if (wsBrowserTasks != null)

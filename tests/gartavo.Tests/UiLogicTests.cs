@@ -25,6 +25,12 @@ namespace gartavo.Tests
         }
 
         [Fact]
+        public void Main_RunsOnStaThread_SoWindowsCanBeCreated()
+        {
+            Assert.True(typeof(gartavo.ui.Application).GetMethod("Main").IsDefined(typeof(STAThreadAttribute), false));
+        }
+
+        [Fact]
         public void GetPointsEarningSemaphoreName_SameForLogin()
         {
             SingletonGlobals.CurrentUserLogin = "ivan.petrov";
