@@ -282,20 +282,20 @@ namespace gartavo.ui
             // signed value.
             var pointsAbs = Math.Abs(points);
 
-            var pointsLastDigit = pointsAbs % 100;
+            var pointsLastTwoDigits = pointsAbs % 100;
             // Numbers ending in 10 to 20 always take the PointOv form. For example, 112 gives 112
             // % 100 = 12, so PointOv is used even though the last digit is 2.
-            if (pointsLastDigit >= 10 && pointsLastDigit <= 20)
+            if (pointsLastTwoDigits >= 10 && pointsLastTwoDigits <= 20)
             {
                 pointsText = string.Format(Properties.Resources.CommonLogic_PointsStringGet_PointOv, points);
             }
             else
             {
-                var tensPlace = pointsAbs % 10;
+                var pointsLastDigit = pointsAbs % 10;
 
                 // Otherwise the last digit decides. For example, 21 ends in 1 and takes Point. 3
                 // and 24 take PointsA. 0, 5 to 9 and 100 take PointOv.
-                switch (tensPlace)
+                switch (pointsLastDigit)
                 {
                     case 1:
                         pointsText = string.Format(Properties.Resources.CommonLogic_PointsStringGet_Point, points);

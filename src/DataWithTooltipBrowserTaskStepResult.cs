@@ -34,12 +34,11 @@ namespace gartavo.ui
         /// <summary>
         /// Содержимое столбца наличия скриншота.
         /// </summary>
-        public string IsHtmlPageExistsCaption
+        public string IsResultScreenshotExistsCaption
         {
             get
             {
-                // Despite the HtmlPage name, this reads the screenshot flag and gives the long
-                // yes/no text used in the tooltip.
+                // The long yes/no text used in the tooltip.
                 string isResultScreenshotExistsText = RawBrowserTaskStepResultDataFromDb.IsResultScreenshotExists ? "да" : "нет";
 
                 return isResultScreenshotExistsText;
@@ -49,7 +48,7 @@ namespace gartavo.ui
         /// <summary>
         /// Содержимое столбца наличия скриншота (краткое).
         /// </summary>
-        public string IsHtmlPageExistsCaptionShort
+        public string IsResultScreenshotExistsCaptionShort
         {
             get
             {
@@ -70,7 +69,7 @@ namespace gartavo.ui
             {
                 // This is built from the other captions with CRLF line breaks, so it shows the
                 // same date format and yes/no text as the grid columns.
-                string toolTipText = "Информация о результате шага задания\r\nДата и время: " + CreatedAtCaption + "\r\nРезультат: " + ResultTextCaption + "\r\nСкриншот: " + IsHtmlPageExistsCaption;
+                string toolTipText = "Информация о результате шага задания\r\nДата и время: " + CreatedAtCaption + "\r\nРезультат: " + ResultTextCaption + "\r\nСкриншот: " + IsResultScreenshotExistsCaption;
 
                 return toolTipText;
             }

@@ -192,7 +192,7 @@ namespace gartavo.ui
         /// <summary>
         /// Changes the width of the given column by deltaWidth, not below the minimum.
         /// </summary>
-        public static void GridFirstColumnSizeAdjust(GridView gridView, int gridViewColumnIndexForAdjustment, double deltaWidth)
+        public static void GridColumnSizeAdjust(GridView gridView, int gridViewColumnIndexForAdjustment, double deltaWidth)
         {
             GridViewColumn column = gridView.Columns[gridViewColumnIndexForAdjustment];
 

@@ -57,17 +57,17 @@ namespace gartavo.ui.WindowSearchPositionsChart
 
 
         /// <summary>
-        /// Минимальное значение оси Y на графике.
+        /// Максимальное значение оси Y на графике.
         /// </summary>
-        private double _axeYMinValue;
+        private double _axisYMaxValue;
 
         /// <summary>
-        /// Минимальное значение оси Y на графике.
+        /// Максимальное значение оси Y на графике.
         /// </summary>
-        public double AxeYMinValue
+        public double AxisYMaxValue
         {
-            get => _axeYMinValue;
-            set => SetPropertyValue(ref _axeYMinValue, value);
+            get => _axisYMaxValue;
+            set => SetPropertyValue(ref _axisYMaxValue, value);
         }
 
         /// <summary>
@@ -109,9 +109,9 @@ namespace gartavo.ui.WindowSearchPositionsChart
             //Задаём заголовок окна.
             WindowTitle = windowTitle;
 
-            // This starting value is replaced at once by Refresh. The window's markup binds the
-            // property as the Y axis maximum, with the minimum fixed at 0.
-            AxeYMinValue = 100;
+            // This starting value is replaced at once by Refresh. The window's markup fixes the Y
+            // axis minimum at 0.
+            AxisYMaxValue = 100;
             
             //Заполняем данными элементы окна.
             Refresh();
@@ -160,7 +160,7 @@ namespace gartavo.ui.WindowSearchPositionsChart
             };
 
             //Ось Y на графике должна отображать минимум до 100.
-            AxeYMinValue = Math.Max(maxValueOnGraph, 100);
+            AxisYMaxValue = Math.Max(maxValueOnGraph, 100);
         }
 
         /// <summary>

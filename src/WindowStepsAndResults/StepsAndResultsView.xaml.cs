@@ -43,7 +43,7 @@ namespace gartavo.ui.WindowStepsAndResults
         /// чтобы исключить бесполезные исполнения кода в событии во время загрузки окна.
         /// 
         /// Также он используется в событии изменения значения грида, чтобы сохранять ширину
-        /// галек только после того, как окно загружено и с ними уже работают.
+        /// колонок только после того, как окно загружено и с ними уже работают.
         /// </remarks>
         private bool _windowIsLoaded;
 
@@ -198,9 +198,9 @@ namespace gartavo.ui.WindowStepsAndResults
                 // 1200 to 1290 pixels adds 30 to each list, and shrinking by 90 takes 30 from
                 // each. Indexes 3, 0 and 2 point at the task result text, step name and step
                 // result text columns, the same columns whose widths are saved and restored.
-                GridHelper.GridFirstColumnSizeAdjust(lvBrowserTasks.View as GridView, gridViewColumnIndexForAdjustment: 3, deltaWidth: columnDeltaWidth);
-                GridHelper.GridFirstColumnSizeAdjust(lvBrowserTaskSteps.View as GridView, gridViewColumnIndexForAdjustment: 0, deltaWidth: columnDeltaWidth);
-                GridHelper.GridFirstColumnSizeAdjust(lvBrowserTaskStepResults.View as GridView, gridViewColumnIndexForAdjustment: 2, deltaWidth: columnDeltaWidth);
+                GridHelper.GridColumnSizeAdjust(lvBrowserTasks.View as GridView, gridViewColumnIndexForAdjustment: 3, deltaWidth: columnDeltaWidth);
+                GridHelper.GridColumnSizeAdjust(lvBrowserTaskSteps.View as GridView, gridViewColumnIndexForAdjustment: 0, deltaWidth: columnDeltaWidth);
+                GridHelper.GridColumnSizeAdjust(lvBrowserTaskStepResults.View as GridView, gridViewColumnIndexForAdjustment: 2, deltaWidth: columnDeltaWidth);
 
                 //Сохраняем размер окна.
                 Settings.Default.Placement_StepsAndResultsForm = WindowPlacement.GetPlacement(this);

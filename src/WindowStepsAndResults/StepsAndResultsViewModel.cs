@@ -55,7 +55,7 @@ namespace gartavo.ui.WindowStepsAndResults
 
         private bool _isWebpageOpenInChromeEnabled;
 
-        private bool _isWebpageOpenInChromeVisibile;
+        private bool _isWebpageOpenInChromeVisible;
 
         public RelayCommand StatisticsRefreshCommand { get; }
 
@@ -75,11 +75,11 @@ namespace gartavo.ui.WindowStepsAndResults
             internal set => SetPropertyValue(ref _isWebpageOpenInChromeEnabled, value);
         }
 
-        public bool IsWebpageOpenInChromeVisibile
+        public bool IsWebpageOpenInChromeVisible
         {
-            get => _isWebpageOpenInChromeVisibile;
+            get => _isWebpageOpenInChromeVisible;
 
-            set => SetPropertyValue(ref _isWebpageOpenInChromeVisibile, value);
+            set => SetPropertyValue(ref _isWebpageOpenInChromeVisible, value);
         }
 
         public string WindowTitle { get; }
@@ -90,13 +90,13 @@ namespace gartavo.ui.WindowStepsAndResults
         /// </summary>
         internal bool IsListUpdateInProgress { get; set; }
 
-        private ObservableCollection<DataWithTooltipBrowserTask> _browserTask;
+        private ObservableCollection<DataWithTooltipBrowserTask> _browserTasks;
 
         public ObservableCollection<DataWithTooltipBrowserTask> BrowserTasks
         {
-            get => _browserTask;
+            get => _browserTasks;
 
-            set => SetPropertyValue(ref _browserTask, value);
+            set => SetPropertyValue(ref _browserTasks, value);
         }
 
         private DataWithTooltipBrowserTask _selectedBrowserTask;
@@ -108,13 +108,13 @@ namespace gartavo.ui.WindowStepsAndResults
             set => SetPropertyValue(ref _selectedBrowserTask, value);
         }
 
-        private ObservableCollection<DataWithTooltipBrowserTaskStep> _browserTaskStep;
+        private ObservableCollection<DataWithTooltipBrowserTaskStep> _browserTaskSteps;
 
         public ObservableCollection<DataWithTooltipBrowserTaskStep> BrowserTaskSteps
         {
-            get => _browserTaskStep;
+            get => _browserTaskSteps;
 
-            set => SetPropertyValue(ref _browserTaskStep, value);
+            set => SetPropertyValue(ref _browserTaskSteps, value);
         }
 
         private DataWithTooltipBrowserTaskStep _selectedBrowserTaskStep;
@@ -126,13 +126,13 @@ namespace gartavo.ui.WindowStepsAndResults
             set => SetPropertyValue(ref _selectedBrowserTaskStep, value);
         }
 
-        private ObservableCollection<DataWithTooltipBrowserTaskStepResult> _browserTaskStepResult;
+        private ObservableCollection<DataWithTooltipBrowserTaskStepResult> _browserTaskStepResults;
 
         public ObservableCollection<DataWithTooltipBrowserTaskStepResult> BrowserTaskStepResults
         {
-            get => _browserTaskStepResult;
+            get => _browserTaskStepResults;
 
-            set => SetPropertyValue(ref _browserTaskStepResult, value);
+            set => SetPropertyValue(ref _browserTaskStepResults, value);
         }
 
         private DataWithTooltipBrowserTaskStepResult _selectedBrowserTaskStepResult;

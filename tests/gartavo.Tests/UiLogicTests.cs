@@ -44,11 +44,11 @@ namespace gartavo.Tests
             var rawResult = new BrowserTaskStepResultData { ResultText = "Видео найдено", CreatedAt = new DateTime(2026, 12, 10, 9, 2, 10, DateTimeKind.Utc), IsResultScreenshotExists = true };
             var result = new DataWithTooltipBrowserTaskStepResult(rawResult);
 
-            Assert.Equal("да", result.IsHtmlPageExistsCaptionShort);
+            Assert.Equal("да", result.IsResultScreenshotExistsCaptionShort);
             Assert.Equal("Информация о результате шага задания\r\nДата и время: " + result.CreatedAtCaption + "\r\nРезультат: Видео найдено\r\nСкриншот: да", result.ToolTipText);
 
             rawResult.IsResultScreenshotExists = false;
-            Assert.Equal(string.Empty, result.IsHtmlPageExistsCaptionShort);
+            Assert.Equal(string.Empty, result.IsResultScreenshotExistsCaptionShort);
             Assert.EndsWith("Скриншот: нет", result.ToolTipText);
         }
     }
