@@ -328,14 +328,12 @@ namespace gartavo.ui
         {
             // A new dictionary is built on every call, so a caller may change its copy without
             // affecting others.
-            Dictionary<AccountViewModel.PublicationType, string> publishTypes = new Dictionary<AccountViewModel.PublicationType, string>
+            return new Dictionary<AccountViewModel.PublicationType, string>
             {
                 {AccountViewModel.PublicationType.Video, "видео"},
                 {AccountViewModel.PublicationType.Article, "статья"},
                 {AccountViewModel.PublicationType.Post, "пост"}
             };
-
-            return publishTypes;
         }
 
         /// <summary>
@@ -345,7 +343,7 @@ namespace gartavo.ui
         {
             // Keys are each colour's ToString() hex form, so stored colour strings in that format
             // can be looked up directly. Transparent maps to the "- none -" entry.
-            Dictionary<string, string> friendlyColorNames = new Dictionary<string, string>
+            return new Dictionary<string, string>
             {
                 {Colors.Transparent.ToString(), "- none -"},
                 {Colors.MistyRose.ToString(), "MistyRose"},
@@ -360,8 +358,6 @@ namespace gartavo.ui
                 {Colors.WhiteSmoke.ToString(), "WhiteSmoke"},
                 {Colors.LightGray.ToString(), "LightGray"}
             };
-
-            return friendlyColorNames;
         }
 
         /// <summary>
@@ -404,9 +400,7 @@ namespace gartavo.ui
             string login = SingletonGlobals.CurrentUserLogin;
             string loginMd5 = EncryptionLogic.GetHashMd5(login);
 
-            string result = "GartavoApplication_PointsEarning_" + loginMd5;
-
-            return result;
+            return "GartavoApplication_PointsEarning_" + loginMd5;
         }
 
         /// <summary>

@@ -39,9 +39,7 @@ namespace gartavo.ui
             get
             {
                 // The long yes/no text used in the tooltip.
-                string isResultScreenshotExistsText = RawBrowserTaskStepResultDataFromDb.IsResultScreenshotExists ? "да" : "нет";
-
-                return isResultScreenshotExistsText;
+                return RawBrowserTaskStepResultDataFromDb.IsResultScreenshotExists ? "да" : "нет";
             }
         }
 
@@ -54,9 +52,7 @@ namespace gartavo.ui
             {
                 // The short form leaves the cell empty for no, so only rows that have a screenshot
                 // show text in that column.
-                string isResultScreenshotExistsText = RawBrowserTaskStepResultDataFromDb.IsResultScreenshotExists ? "да" : string.Empty;
-
-                return isResultScreenshotExistsText;
+                return RawBrowserTaskStepResultDataFromDb.IsResultScreenshotExists ? "да" : string.Empty;
             }
         }
 
@@ -69,9 +65,7 @@ namespace gartavo.ui
             {
                 // This is built from the other captions with CRLF line breaks, so it shows the
                 // same date format and yes/no text as the grid columns.
-                string toolTipText = "Информация о результате шага задания\r\nДата и время: " + CreatedAtCaption + "\r\nРезультат: " + ResultTextCaption + "\r\nСкриншот: " + IsResultScreenshotExistsCaption;
-
-                return toolTipText;
+                return "Информация о результате шага задания\r\nДата и время: " + CreatedAtCaption + "\r\nРезультат: " + ResultTextCaption + "\r\nСкриншот: " + IsResultScreenshotExistsCaption;
             }
         }
 

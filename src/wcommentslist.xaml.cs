@@ -357,9 +357,7 @@ namespace gartavo.ui
             {
                 // Any selected row can be edited, including AlreadySet comments that cannot be
                 // deleted.
-                bool result = lvComments.SelectedIndex > -1;
-
-                return result;
+                return lvComments.SelectedIndex > -1;
             }
         }
 
