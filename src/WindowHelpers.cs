@@ -174,7 +174,7 @@ namespace gartavo.ui
         /// <summary>
         /// Минимальная ширина колонки.
         /// </summary>
-        private const double GRID_COLUMN_MIN_WIDTH = 50;
+        internal const double GRID_COLUMN_MIN_WIDTH = 50;
 
         /// <summary>
         /// Событие изменения размера колонки: a column dragged below the minimum is set back to it.

@@ -404,9 +404,9 @@ namespace gartavo.ui
 
             // The column never shrinks below 50. For example, a 400 column with a -380 change
             // would reach 20, so it is set to 50 instead.
-            if (gridView.Columns[1].Width + widthDifference < 50)
+            if (gridView.Columns[1].Width + widthDifference < GridHelper.GRID_COLUMN_MIN_WIDTH)
             {
-                gridView.Columns[1].Width = 50;
+                gridView.Columns[1].Width = GridHelper.GRID_COLUMN_MIN_WIDTH;
             }
             else
             {

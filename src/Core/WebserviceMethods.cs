@@ -21,7 +21,7 @@ namespace gartavo.core
         /// <summary>
         /// Тайм-аут вызова веб-сервиса, мс.
         /// </summary>
-        private const int SERVICE_TIMEOUT = 30000;
+        internal const int SERVICE_TIMEOUT = 30000;
 
         /// <summary>
         /// Calls the service with a new proxy and fresh client data; the proxy is disposed after

@@ -200,12 +200,12 @@ namespace gartavo.ui.WindowStepsAndResults
 
             var browserTasksList = new System.Collections.Generic.List<DataWithTooltipBrowserTask>();
 
-            // A new SOAP client is created for each refresh and disposed by the using block; the
-            // timeout of 30000 ms is 30 seconds.
+            // A new SOAP client is created for each refresh and disposed by the using block; it
+            // waits as long as the other web service calls.
             using (var svc = new gartavo.core.GartavoWebService.Service())
             {
                 svc.Url = SingletonGlobals.MainWebserverAddress;
-                svc.Timeout = 30000;
+                svc.Timeout = WebserviceMethods.SERVICE_TIMEOUT;
                 string clientData = new ClientRequestData().ClientDataEncryptedCreate();
 
                 gartavo.core.GartavoWebService.BrowserTaskData[] wsBrowserTasks = null;
